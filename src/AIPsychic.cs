@@ -1,0 +1,15 @@
+/// <summary>
+/// Opponent data where formatterName shows the skill percentage, e.g. name X, power 70 gives "X
+/// (ESP 70%)".
+/// </summary>
+public class AIPsychic
+{
+    public string formatterName {
+        get {
+            return name + " (ESP " + power.ToString() + "%)";
+        }
+    }
+
+    public string name;
+    public int power;
+}
