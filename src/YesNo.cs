@@ -67,12 +67,12 @@ public class YesNo : MonoBehaviour{
         DontDestroyOnLoad(gameObject);
     }
 
-    public void CreateMessage(string text, UnityAction yesAction, UnityAction noAction)
+    public void CreateMessage(string text, UnityAction YesEvent, UnityAction NoEvent)
     {
         transform.GetChild(0).gameObject.SetActive(true);
         message.text = text;
-        _yesAction = yesAction;
-        _noAction = noAction;
+        _yesAction = YesEvent;
+        _noAction = NoEvent;
     }
 
 
