@@ -43,8 +43,7 @@ public class LevelManager : MonoBehaviour
         lives = new int[data.PlayerCount];
         for (int i = 0; i < lives.Length; i++)
         {
-            lives[i] = 3;
-            GUIEvents.Instance.playerScores[i].text = lives[i].ToString();
+            SetLives(i, 3);
         }
 
         if (data.GameType == GameType.Singe)
@@ -57,6 +56,12 @@ public class LevelManager : MonoBehaviour
         guesses = 0;
         currentPlayer = 0;
         StartTurn();
+    }
+
+    void SetLives(int player, int value)
+    {
+        lives[player] = value;
+        GUIEvents.Instance.playerScores[player].text = value.ToString();
     }
 
     void CreateTable(ImageAssets imageAssets)
@@ -149,8 +154,7 @@ public class LevelManager : MonoBehaviour
         }
         else
         {
-            lives[currentPlayer] += hit ? 1 : -1;
-            GUIEvents.Instance.playerScores[currentPlayer].text = lives[currentPlayer].ToString();
+            SetLives(currentPlayer, lives[currentPlayer] + (hit ? 1 : -1));
             if (lives[currentPlayer] == 0 && PlayerOut())
             {
                 return;
@@ -252,8 +256,7 @@ public class LevelManager : MonoBehaviour
     {
         if (result == ShowResult.Finished)
         {
-            lives[0] = 1;
-            GUIEvents.Instance.playerScores[0].text = lives[0].ToString();
+            SetLives(0, 1);
             GUIEvents.Instance.HideBlockers();
             currentPlayer = 0;
             StartTurn();
