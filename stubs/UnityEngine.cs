@@ -38,7 +38,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
@@ -90,7 +89,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Transform parent { get; private set; }
         public Vector3 position { get; set; }
-        public int childCount { get { return children.Count; } }
         public Transform root { get { return parent == null ? this : parent.root; } }
 
         public void SetParent(Transform newParent)
@@ -180,7 +178,6 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class BoxCollider2D : Component { }
