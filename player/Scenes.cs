@@ -42,6 +42,8 @@ public static class Scenes
         }
         yesNo.AddComponent<YesNo>();
 
+        // The first scene's camera, until "main" replaces it.
+        new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<Animation>();
         GameObject effects = new GameObject("EffectsRewardHandler");
         for (int i = 0; i < 3; i++)
         {

@@ -36,6 +36,7 @@ public class EffectsRewardHandler : MonoBehaviour
         {
             cameraShake = Camera.main.GetComponent<Animation>();
         };
+        cameraShake = Camera.main.GetComponent<Animation>();
     }
 
     public void PlayCameraShakeOnce()

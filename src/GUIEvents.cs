@@ -143,7 +143,7 @@ public class GUIEvents : MonoBehaviour
 
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -605,11 +605,11 @@ public class GUIEvents : MonoBehaviour
             soundButtonToggler = transform.Find("ManageSound").gameObject.GetComponentInChildren<Image>();
             musicButtonToggler = transform.Find("ManageMusic").gameObject.GetComponentInChildren<Image>();            
 
+            ZenerDeckImage = transform.Find("ZenerDeck").gameObject.GetComponentInChildren<Image>();
+            DefaultDeckImage = transform.Find("DefaultDeck").gameObject.GetComponentInChildren<Image>();
+
             if (DataPersistanceManager.Instance.isFullVersion())
             {
-                ZenerDeckImage = transform.Find("ZenerDeck").gameObject.GetComponentInChildren<Image>();
-                DefaultDeckImage = transform.Find("DefaultDeck").gameObject.GetComponentInChildren<Image>();
-
                 UpdateCardSelect();
             }
             else

@@ -1,7 +1,7 @@
 /*
  * Persistent singleton dialog: CreateMessage shows the first child panel with text and stores two
- * callbacks, and each button click plays a sound, runs its stored callback if set, then hides the
- * panel. It also routes combat number requests to child CombatText components.
+ * callbacks, and each button click plays a sound, hides the panel, then runs its stored callback if
+ * set. It also routes combat number requests to child CombatText components.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,9 +44,9 @@ public class YesNo : MonoBehaviour{
          
            
 
+                transform.GetChild(0).gameObject.SetActive(false);
                 if (_yesAction != null)
                     _yesAction.Invoke();
-                transform.GetChild(0).gameObject.SetActive(false);
            
         });
         
@@ -57,9 +57,9 @@ public class YesNo : MonoBehaviour{
             
                        
 
+                transform.GetChild(0).gameObject.SetActive(false);
                 if (_noAction != null)
                     _noAction.Invoke();
-                transform.GetChild(0).gameObject.SetActive(false);
             
         });
 

@@ -46,6 +46,9 @@ public class MenuTests
 
         Assert.Contains("open: market://", Game.Output.ToString());
         Assert.Equal(0, Game.Saved().lastSelectedDeck);
+        string screen = Game.Run("click DefaultDeck");
+        Assert.Contains("ZenerDeck: ZenerDeck RGBA(0.50, 0.50, 0.50, 1.00)", screen);
+        Assert.Contains("DefaultDeck: DefaultDeck RGBA(1.00, 1.00, 1.00, 1.00)", screen);
     }
 
     [Fact]
@@ -77,6 +80,9 @@ public class MenuTests
         Assert.Contains("Message: \"Exit game ?\"", Game.Run("escape"));
         Assert.StartsWith("== main ==", Game.Run("click No"));
         Assert.DoesNotContain("Message:", Game.Run("wait 0"));
+        YesNo.instance.CreateMessage("Sure ?", null, () => YesNo.instance.CreateMessage("Really ?", null, null));
+        Assert.Contains("Message: \"Really ?\"", Game.Run("click No"));
+        Game.Run("click Yes");
 
         Game.Run("click Play");
         Assert.Contains("Message: \"Exit to main menu ?\"", Game.Run("escape"));
