@@ -1,6 +1,6 @@
 /*
  * Stand-in of the Unity engine's player loop, no Unity member: it holds the loaded objects, sends
- * the scripts' messages (Awake, Start, FixedUpdate, Update, OnApplicationQuit, OnDisable) by name
+ * the scripts' messages (Awake, Start, Update, OnApplicationQuit, OnDisable) by name
  * as Unity does, loads the scenes that the host registers and runs the frames.
  */
 using System;
@@ -81,9 +81,8 @@ namespace UnityEngine
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (string message in new[] { "FixedUpdate", "Update" })
-                foreach (MonoBehaviour behaviour in running)
-                    Send(behaviour, message);
+            foreach (MonoBehaviour behaviour in running)
+                Send(behaviour, "Update");
             LeanTween.update();
             Input.down.Clear();
             if (quitRequested && !hasQuit)
