@@ -53,7 +53,7 @@ public class GUIEvents : MonoBehaviour
 
     public void Play()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         DataPersistanceManager.Instance.GameType = GameType.Singe;
         DataPersistanceManager.Instance.PlayerCount = 2;
 
@@ -63,7 +63,7 @@ public class GUIEvents : MonoBehaviour
 
     public void PlayMulti()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         transform.Find("Loading").gameObject.SetActive(true);
         DataPersistanceManager.Instance.GameType = GameType.Multi;
         DataPersistanceManager.Instance.PlayerCount = 2;
@@ -73,7 +73,7 @@ public class GUIEvents : MonoBehaviour
     public void PlayEndless()
     {
         DataPersistanceManager.Instance.GameType = GameType.Endless;
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         transform.Find("Loading").gameObject.SetActive(true);
         DataPersistanceManager.Instance.PlayerCount = 1;
         SceneManager.LoadScene("game");
@@ -83,7 +83,7 @@ public class GUIEvents : MonoBehaviour
 
     public void Pause()
     {      
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         if (LevelManager.instance.gameStatus == GameState.Playing)
         {
             GameObject.Find("CanvasGlobal").transform.Find("MenuPause").gameObject.SetActive(true);
@@ -96,7 +96,7 @@ public class GUIEvents : MonoBehaviour
         _ToggleSound();              
         if (DataPersistanceManager.Instance.PlayerDataModel.soundOn)
         {
-            SoundBase.Instance.PlayButtonClikc();
+            SoundBase.Instance.PlayButtonClick();
         }
 
         DataPersistanceManager.Instance.SavePlayer();
@@ -108,7 +108,7 @@ public class GUIEvents : MonoBehaviour
         _ToggleMusic();
         if (DataPersistanceManager.Instance.PlayerDataModel.musicOn)
         {
-            SoundBase.Instance.PlayButtonClikc();
+            SoundBase.Instance.PlayButtonClick();
         }
 
         DataPersistanceManager.Instance.SavePlayer();
@@ -153,7 +153,7 @@ public class GUIEvents : MonoBehaviour
 
     public void GoBack()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
 
         if (SceneManager.GetActiveScene().name == "entername")
         {
@@ -187,7 +187,7 @@ public class GUIEvents : MonoBehaviour
 
     public void SaveNameAndContinue()
     {
-        SoundBase.Instance.PlayButtonClikc();    
+        SoundBase.Instance.PlayButtonClick();    
         string s = inputField0.text;
         if (s != string.Empty)
         {
@@ -220,7 +220,7 @@ public class GUIEvents : MonoBehaviour
 
     public void CheckPlayer3()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         _CheckPlayer3();       
     }
     public void _CheckPlayer3()
@@ -248,7 +248,7 @@ public class GUIEvents : MonoBehaviour
 
     public void CheckPlayer4()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         _CheckPlayer4();
 
     }
@@ -297,14 +297,14 @@ public class GUIEvents : MonoBehaviour
 
     public void Replay()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         LevelManager.instance.InitializeCardGame();
         HideBlockers();
     }
 
     public void Revive()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
         LevelManager.instance.ShowRewardedAd();
     }
 
@@ -624,7 +624,7 @@ public class GUIEvents : MonoBehaviour
 
     public void DefaultDeck()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
 
         bool changed = (DataPersistanceManager.Instance.PlayerDataModel.lastSelectedDeck != 0);
 
@@ -639,7 +639,7 @@ public class GUIEvents : MonoBehaviour
 
     public void ZenerDeck()
     {
-        SoundBase.Instance.PlayButtonClikc();
+        SoundBase.Instance.PlayButtonClick();
 
         if (!DataPersistanceManager.Instance.isFullVersion())
         {

@@ -55,7 +55,7 @@ public class SoundBase : MonoBehaviour {
 		audioSource.PlayOneShot (Instance.thunder);
 	}
 
-	public void PlayButtonClikc()
+	public void PlayButtonClick()
 	{
         SmartPlay(Instance.click);
 	}

@@ -40,7 +40,7 @@ public class YesNo : MonoBehaviour{
         no = buttons[1];
         yes.onClick.AddListener(() =>
         {
-            SoundBase.Instance.PlayButtonClikc();
+            SoundBase.Instance.PlayButtonClick();
          
            
 
@@ -52,7 +52,7 @@ public class YesNo : MonoBehaviour{
         
         no.onClick.AddListener(() =>
         {
-			SoundBase.Instance.PlayButtonClikc ();
+			SoundBase.Instance.PlayButtonClick ();
 
             
                        
