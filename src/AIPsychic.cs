@@ -1,10 +1,10 @@
 /// <summary>
-/// Opponent data where formatterName shows the skill percentage, e.g. name X, power 70 gives "X
+/// Opponent data where formattedName shows the skill percentage, e.g. name X, power 70 gives "X
 /// (ESP 70%)".
 /// </summary>
 public class AIPsychic
 {
-    public string formatterName {
+    public string formattedName {
         get {
             return name + " (ESP " + power.ToString() + "%)";
         }

@@ -504,7 +504,7 @@ public class GUIEvents : MonoBehaviour
                 mapper = new int[] { 0, 3, 1, 2 };
 
                 if (DataPersistanceManager.Instance.GameType == GameType.Singe)
-                    playerName3.text = DataPersistanceManager.Instance.aIPsychic.formatterName;
+                    playerName3.text = DataPersistanceManager.Instance.aIPsychic.formattedName;
                 else
                     playerName3.text = DataPersistanceManager.Instance.PlayerDataModel.name1;
             } else

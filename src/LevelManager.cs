@@ -48,7 +48,7 @@ public class LevelManager : MonoBehaviour
 
         if (data.GameType == GameType.Singe)
         {
-            GUIEvents.Instance.playerNames[1].text = data.aIPsychic.formatterName;
+            GUIEvents.Instance.playerNames[1].text = data.aIPsychic.formattedName;
         }
 
         inARow = 0;
