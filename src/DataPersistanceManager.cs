@@ -132,7 +132,7 @@ public class DataPersistanceManager : MonoBehaviour
         }
     }
 
-    public AIPsychic previosIPsychic
+    public AIPsychic previousAIPsychic
     {
         get
         {
