@@ -44,12 +44,12 @@ public class EffectsRewardHandler : MonoBehaviour
         cameraShake.Play("CameraShake");
     }
 
-    public void PlayParticleOnces() {
+    public void PlayParticleOnce() {
         transform.GetChild(alternator).transform.position = Vector3.zero;
         simpleParticles[alternator].Play();
         alternator++;
     }
-    public void PlayParticleOnces(Vector3 pos)
+    public void PlayParticleOnce(Vector3 pos)
     {
         transform.GetChild(alternator).transform.position = pos;
         simpleParticles[alternator].Play();

@@ -138,7 +138,7 @@ public class LevelManager : MonoBehaviour
         if (hit)
         {
             SoundBase.Instance.PlayReveal();
-            EffectsRewardHandler.instance.PlayParticleOnces(cards[guess].transform.position);
+            EffectsRewardHandler.instance.PlayParticleOnce(cards[guess].transform.position);
             YesNo.instance.PlayCombatText(currentPlayer, 1, false);
         }
         else
