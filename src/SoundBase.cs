@@ -19,9 +19,9 @@ public class SoundBase : MonoBehaviour {
 		Instance = this;
 		// GetComponents returns sources in component order, so this GameObject needs at least two
 		// AudioSources or indexing throws.
-		AudioSource[] ass = transform.GetComponents<AudioSource>();
-		audioSource = ass[0];
-		audioSourceMusic = ass[1];
+		AudioSource[] audioSources = transform.GetComponents<AudioSource>();
+		audioSource = audioSources[0];
+		audioSourceMusic = audioSources[1];
 
 	}
 
