@@ -331,7 +331,7 @@ public class GUIEvents : MonoBehaviour
         Color enableColor = new Color(color.r, color.g, color.b, enable);
 
         float animTime = 0.5f; 
-        for (int i = 0; i < 6; i+=2, i++)
+        for (int i = 0; i < 6; i += 3)
         {
             
             LeanTween.delayedCall(animTime* (i + 1), () =>
